@@ -35,6 +35,7 @@ namespace TsBrowser
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
 			this.Name = "Form2";
+			this.ShowInTaskbar = false;
 			this.Text = "楽てくブラウザーProsess";
 			this.Load += new System.EventHandler(this.Form2_Load);
 			this.ResumeLayout(false);
