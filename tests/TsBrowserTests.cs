@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
+using AxSHDocVw;
 using Microsoft.Win32;
 using TorsaVio;
 using TsBrowser;
@@ -14,6 +15,11 @@ public class TsBrowserTests : IDisposable
     static Form1[] Windows()
     {
         return Application.OpenForms.OfType<Form1>().ToArray();
+    }
+
+    static AxWebBrowser Browser(Form1 window)
+    {
+        return window.Controls.OfType<AxWebBrowser>().Single();
     }
 
     static Form2 Start()
@@ -88,13 +94,13 @@ public class TsBrowserTests : IDisposable
         first.Controls.OfType<Ts_TextBox>().Single().Focus();
         Ui.Xdo("type http://example.com/");
         Ui.Xdo("key Return");
-        Assert.Equal("http://example.com/", first.axWebBrowser1.LocationURL);
+        Assert.Equal("http://example.com/", Browser(first).LocationURL);
 
-        first.axWebBrowser1.Focus();
+        Browser(first).Focus();
         Ui.Xdo("key ctrl+n");
         Form1 second = Windows().Single(f => f != first);
         Assert.Equal(1, second.Tag);
-        Assert.Equal("http://example.com/", second.axWebBrowser1.LocationURL);
+        Assert.Equal("http://example.com/", Browser(second).LocationURL);
 
         ((ToolStripMenuItem)first.MainMenuStrip.Items[0]).PerformClick();
         Assert.True(form2.IsDisposed);

@@ -16,7 +16,7 @@ namespace TsBrowser
 		private System.Windows.Forms.ToolStripMenuItem menuJava;
 		private System.Windows.Forms.ToolStripMenuItem menuSession;
 		private TorsaVio.Ts_TextBox textBox1;
-		public AxSHDocVw.AxWebBrowser axWebBrowser1;
+		private AxSHDocVw.AxWebBrowser axWebBrowser1;
 
 		public Form2 Form2Obj;
 		public int AutoPilotUseFlg;
