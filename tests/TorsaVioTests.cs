@@ -141,6 +141,31 @@ public class TextBoxTests
             }
         }
     }
+
+    [Fact]
+    public void A_click_raises_Enter_and_MouseDown_and_selects_the_whole_text()
+    {
+        Button other = new Button();
+        Ts_TextBox text = new Ts_TextBox();
+        Ts_MaskedTextBox masked = new Ts_MaskedTextBox();
+        Ts_NumBox num = new Ts_NumBox();
+        num.Text = "###";
+        num.SetNumber(123);
+        using (Ui.Show(other, text, masked, num))
+        {
+            foreach (TextBoxBase box in new TextBoxBase[] { text, masked, num })
+            {
+                string events = "";
+                box.Enter += (s, e) => events += "Enter ";
+                box.MouseDown += (s, e) => events += "MouseDown ";
+                if (box != num) box.Text = "abc";
+                Ui.Xdo("mousemove --window " + box.Handle + " 5 5");
+                Ui.Xdo("click 1");
+                Assert.Equal("Enter MouseDown ", events);
+                Assert.Equal(box.Text.Length, box.SelectionLength);
+            }
+        }
+    }
 }
 
 public class BarGraphTests

@@ -67,6 +67,7 @@ namespace TorsaVio
                 base.OnEnter(e);
                 return;
             }
+            base.OnEnter(e);
             if (this.Multiline == false)
             {
                 this.SelectAll();
@@ -80,6 +81,7 @@ namespace TorsaVio
                 base.OnMouseDown(e);
                 return;
             }
+            base.OnMouseDown(e);
             if (this.Multiline == false)
             {
                 this.SelectAll();

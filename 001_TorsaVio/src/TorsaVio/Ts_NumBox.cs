@@ -624,6 +624,7 @@ L0:
                 base.OnEnter(e);
                 return;
             }
+            base.OnEnter(e);
             // The whole value is selected on entry, mouse down and mouse up, so a click leaves it
             // all selected.
             SelectAll();
@@ -636,6 +637,7 @@ L0:
                 base.OnMouseDown(e);
                 return;
             }
+            base.OnMouseDown(e);
             SelectAll();
         }
 
@@ -646,6 +648,7 @@ L0:
                 base.OnMouseUp(e);
                 return;
             }
+            base.OnMouseUp(e);
             SelectAll();
         }
 

@@ -69,6 +69,7 @@ namespace TorsaVio
                 base.OnEnter(e);
                 return;
             }
+            base.OnEnter(e);
             // Single-line fields select their whole text on entry and on click, so typing replaces
             // the value.
             if (this.Multiline == false)
@@ -84,6 +85,7 @@ namespace TorsaVio
                 base.OnMouseDown(e);
                 return;
             }
+            base.OnMouseDown(e);
             if (this.Multiline == false)
             {
                 this.SelectAll();
