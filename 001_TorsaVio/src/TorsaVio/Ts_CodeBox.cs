@@ -11,6 +11,7 @@ namespace TorsaVio
         {
             if (this.ReadOnly) 
             {
+                base.OnGotFocus(e);
                 return;
             }
             this.BackColor = Color.Honeydew;
@@ -27,6 +28,7 @@ namespace TorsaVio
         {
             if (this.ReadOnly)
             {
+                base.OnLostFocus(e);
                 return;
             }
 

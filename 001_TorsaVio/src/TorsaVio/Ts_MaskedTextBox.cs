@@ -11,7 +11,11 @@ namespace TorsaVio
 
         protected override void OnGotFocus(EventArgs e)
         {
-            if (ReadOnly) return;
+            if (ReadOnly)
+            {
+                base.OnGotFocus(e);
+                return;
+            }
 
             // Read-only fields skip the highlight and selection. Single-line fields select their
             // whole text after the base handler has run.
@@ -27,7 +31,11 @@ namespace TorsaVio
 
         protected override void OnLostFocus(EventArgs e)
         {
-            if (ReadOnly) return;
+            if (ReadOnly)
+            {
+                base.OnLostFocus(e);
+                return;
+            }
 
             if(this.Text == null) return;    
             if(this.Text.Length > 1 )

@@ -74,8 +74,11 @@ namespace TorsaVio
         }
         protected override void OnGotFocus(EventArgs e)
         {
-            if(StformatFlg != 2) return;
-            if(this.ReadOnly == true) return;
+            if(StformatFlg != 2 || this.ReadOnly == true)
+            {
+                base.OnGotFocus(e);
+                return;
+            }
 
             InpuModeFlg = 1;
             this.BackColor = System.Drawing.Color.Honeydew;
@@ -85,8 +88,11 @@ namespace TorsaVio
 
         protected override void OnLostFocus(EventArgs e)
         {
-            if(StformatFlg != 2) return;
-            if(this.ReadOnly == true) return;
+            if(StformatFlg != 2 || this.ReadOnly == true)
+            {
+                base.OnLostFocus(e);
+                return;
+            }
 
             // Input mode is cleared first, so the Text set by FormChangeGo goes back through
             // FormChangeGo and not FormChangeInput.

@@ -15,7 +15,11 @@ namespace TorsaVio
         /// </summary>
         protected override void OnGotFocus(EventArgs e)
         {
-            if(this.ReadOnly == true) return;
+            if(this.ReadOnly == true)
+            {
+                base.OnGotFocus(e);
+                return;
+            }
 
             this.BackColor = System.Drawing.Color.Honeydew;
 
@@ -31,7 +35,11 @@ namespace TorsaVio
 
         protected override void OnLostFocus(EventArgs e)
         {
-            if(this.ReadOnly == true) return;
+            if(this.ReadOnly == true)
+            {
+                base.OnLostFocus(e);
+                return;
+            }
 
             if(this.Text == null) return;    
             if(this.Text.Length > 1 )
