@@ -25,6 +25,12 @@ public class NumBoxTests
 
         box.SetKeta(3, 1);
         Assert.Equal("999.9", box.Text);
+
+        // Limits set before the first SetNumber stand.
+        box = new Ts_NumBox();
+        box.SetKeta(3, 1);
+        box.SetNumber(12.34m);
+        Assert.Equal("12.3", box.Text);
     }
 
     [Fact]
@@ -106,6 +112,11 @@ public class LabelNumTests
 
         label.SetKeta(3, 1);
         Assert.Equal("-999.9", label.Text);
+
+        label = new Ts_LabelNum();
+        label.SetKeta(3, 1);
+        label.SetNumber(12.34m);
+        Assert.Equal("12.3", label.Text);
     }
 }
 

@@ -120,8 +120,8 @@ public class Ts_LabelNum :Label
   // Change event
   protected override void OnTextChanged(EventArgs e)
   {
-  // Reformatting starts only after SetNumber has read the limits from the pattern; before that,
-  // Text is shown as set.
+  // Reformatting starts only after SetNumber or SetKeta has set the limits; before that, Text is
+  // shown as set.
   if( StformatFlg == 2 )
   {
   	FormChangeGo();
@@ -204,13 +204,14 @@ public class Ts_LabelNum :Label
   public void SetKeta(int ii,int ff)
   {
   // Same limits: no reformatting.
-  if(MaxIntKeta == ii && MaxFloatKeta == ff )
+  if(StformatFlg == 2 && MaxIntKeta == ii && MaxFloatKeta == ff )
   {
   	return;
   }
   
   MaxIntKeta   = ii;
   MaxFloatKeta = ff;
+  StformatFlg  = 2;
   
   if( MaxFloatKeta > 0 )
   {

@@ -13,9 +13,9 @@ namespace TorsaVio
         private int MaxIntKeta = 5;
         private int MaxFloatKeta = 0;
         /// <summary>
-        /// StformatFlg is 0 before SetNumber and 2 once the formats exist. Until it is 2, the focus
-        /// and text-change handling does nothing. InpuModeFlg is 1 while focused and selects input
-        /// handling over final formatting.
+        /// StformatFlg is 0 before SetNumber or SetKeta and 2 once the formats exist. Until it is 2,
+        /// the focus and text-change handling does nothing. InpuModeFlg is 1 while focused and
+        /// selects input handling over final formatting.
         /// </summary>
         private int StformatFlg = 0;
         private int InpuModeFlg = 0;
@@ -497,9 +497,9 @@ L0:
         }
 
         /// <summary>
-        /// The first call reads the limits from the '#' characters in Text. Those before the first
-        /// '.' are integer digits and those after are decimals, with at least one integer digit
-        /// kept. With ###,###.##, 1234.5 shows as 1,234.50.
+        /// The first call, unless SetKeta came first, reads the limits from the '#' characters in
+        /// Text. Those before the first '.' are integer digits and those after are decimals, with at
+        /// least one integer digit kept. With ###,###.##, 1234.5 shows as 1,234.50.
         /// </summary>
         public  void SetNumber(decimal num)
         {
@@ -582,15 +582,16 @@ L0:
 
 
         /// <summary>
-        /// Sets the limits directly and reformats the value. StformatFlg is unchanged, so a later
-        /// first SetNumber still takes the limits from Text.
+        /// Sets the limits directly and reformats the value. SetNumber then keeps these limits and
+        /// reads no pattern from Text.
         /// </summary>
         public void SetKeta(int ii, int ff)
         {
-            if (MaxIntKeta == ii && MaxFloatKeta == ff) return;
+            if (StformatFlg == 2 && MaxIntKeta == ii && MaxFloatKeta == ff) return;
 
             MaxIntKeta = ii;
             MaxFloatKeta = ff;
+            StformatFlg = 2;
 
             if (MaxFloatKeta > 0)
             {
