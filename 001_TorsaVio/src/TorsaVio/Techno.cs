@@ -35,8 +35,9 @@ namespace TorsaVio
                     {
                     }
 
-                    f = "00000000000000000000" + d.ToString();
-                    return f.Substring(f.Length - len, len);
+                    f = "00000000000000000000" + Math.Abs(d).ToString();
+                    f = f.Substring(f.Length - len, len);
+                    return d < 0 ? "-" + f : f;
                 }
                 f = string.Format(ss, buf);
                 return f;
