@@ -1,13 +1,9 @@
-// Stand-in for the interop of Internet Explorer's WebBrowser ActiveX control (AxSHDocVw and SHDocVw),
+// Stand-in for the interop of Internet Explorer's WebBrowser ActiveX control (AxSHDocVw),
 // which exists only on Windows. It renders no page: it paints the URL it was given. Ctrl+N raises
 // NewWindow2 as the IE control does, and the browser handed back in ppDisp opens the same URL.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-
-namespace SHDocVw
-{
-}
 
 namespace AxSHDocVw
 {

@@ -1,10 +1,5 @@
 namespace TsBrowser {
     using System;
-    using System.Management;
-    using System.Windows.Forms;
-    using AxSHDocVw;
-    using SHDocVw;
-    using System.Security.Principal;
     public class RegData
     {
         public static int JavaRegGet()
@@ -24,7 +19,7 @@ namespace TsBrowser {
                 int loc = Int32.Parse(o.ToString());
                 return loc;
             }
-            catch (System.NullReferenceException e)
+            catch (System.NullReferenceException)
             {
                 return -1;
             }
@@ -65,7 +60,7 @@ namespace TsBrowser {
                 int loc = Int32.Parse(o.ToString());
                 return loc;
             }
-            catch (System.NullReferenceException e)
+            catch (System.NullReferenceException)
             {
                 return -1;
             }
