@@ -72,11 +72,9 @@ namespace TsBrowser
 
 		public void Form_Count()
 		{
-			int i ;
-			i = Application.OpenForms.Count;
 			// OpenForms includes this hidden form, so a count of one means no browser window is
 			// left.
-			if (i <= 1)
+			if (Application.OpenForms.Count <= 1)
 			{
 				Close ();
 			}

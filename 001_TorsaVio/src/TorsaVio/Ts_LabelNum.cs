@@ -197,8 +197,7 @@ public class Ts_LabelNum :Label
   public decimal GetNumber()
   {
   // 酷いやり方だけど、他の手段が考えられない
-  decimal NumWOK =  decimal.Parse(this.Text);
-  return NumWOK;
+  return decimal.Parse(this.Text);
   }
 
   public void SetKeta(int ii,int ff)

@@ -572,11 +572,7 @@ L0:
         /// </summary>
         public  decimal GetNumber()
         {
-            string   bwk;
-
-            bwk = this.Text;
-
-            return (Decimal.Parse(bwk));
+            return Decimal.Parse(this.Text);
         }
 
 
