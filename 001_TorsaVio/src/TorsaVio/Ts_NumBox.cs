@@ -14,11 +14,11 @@ namespace TorsaVio
         private int MaxFloatKeta = 0;
         /// <summary>
         /// StformatFlg is 0 before SetNumber or SetKeta and 2 once the formats exist. Until it is 2,
-        /// the focus and text-change handling does nothing. InpuModeFlg is 1 while focused and
+        /// the focus and text-change handling does nothing. InputModeFlg is 1 while focused and
         /// selects input handling over final formatting.
         /// </summary>
         private int StformatFlg = 0;
-        private int InpuModeFlg = 0;
+        private int InputModeFlg = 0;
 
         /// <summary>
         /// TsStrFormat always shows MaxFloatKeta decimals. TsStrFormatIn groups the integer part
@@ -80,7 +80,7 @@ namespace TorsaVio
                 return;
             }
 
-            InpuModeFlg = 1;
+            InputModeFlg = 1;
             this.BackColor = System.Drawing.Color.Honeydew;
 
             base.OnGotFocus(e);
@@ -96,7 +96,7 @@ namespace TorsaVio
 
             // Input mode is cleared first, so the Text set by FormChangeGo goes back through
             // FormChangeGo and not FormChangeInput.
-            InpuModeFlg = 0;
+            InputModeFlg = 0;
             FormChangeGo();
             this.BackColor = System.Drawing.Color.White;
             base.OnLostFocus(e);
@@ -436,7 +436,7 @@ L0:
                 this.SelectionStart = this.Text.Length;
                 return;
             }
-            if(InpuModeFlg == 1)
+            if(InputModeFlg == 1)
             {
                 if(this.Text.Length > 0)
                 {
